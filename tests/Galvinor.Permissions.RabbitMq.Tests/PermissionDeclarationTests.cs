@@ -42,8 +42,8 @@ public class PermissionDeclarationTests
         Assert.Equal("orders", declared.DomainName);
         Assert.Equal("Сервис заказов", declared.Description);
         Assert.Equal(
-            ["orders.read|Просмотр заказов|Заказы", "orders.item_edit|Изменение позиций|Заказы"],
-            declared.Permissions.Select(p => $"{p.Code}|{p.DisplayName}|{p.GroupName}").Order().Reverse());
+            ["orders.item_edit|Изменение позиций|Заказы", "orders.read|Просмотр заказов|Заказы"],
+            declared.Permissions.Select(p => $"{p.Code}|{p.DisplayName}|{p.GroupName}").Order());
         await host.StopAsync();
     }
 
