@@ -22,8 +22,6 @@ public class PermissionsAddedConsumer : IConsumer<PermissionsAddedEvent>
     /// </summary>
     public async Task Consume(ConsumeContext<PermissionsAddedEvent> context)
     {
-        var @event = context.Message;
-
-        _cacheInvalidator.InvalidateCache(@event.UserId);
+        _cacheInvalidator.InvalidateCache(context.Message.UserId);
     }
 }

@@ -22,8 +22,6 @@ public class PermissionsChangedConsumer : IConsumer<PermissionsChangedEvent>
     /// </summary>
     public async Task Consume(ConsumeContext<PermissionsChangedEvent> context)
     {
-        var @event = context.Message;
-
-        _cacheInvalidator.InvalidateCache(@event.UserId);
+        _cacheInvalidator.InvalidateCache(context.Message.UserId);
     }
 }
